@@ -219,7 +219,7 @@ namespace DNA
 		public static void Queueexpr(String expression){
 			
 			Encoding encoding = new UnicodeEncoding();  
-			ads_queueexpr(encoding.GetBytes (expression));
+			ads_queueexpr(encoding.GetBytes (expression + "\0"));
 		}
 
 		#endregion
