@@ -248,7 +248,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		public ObjectId ExtensionDictionary { get; private set; }
 
 		// The live objects that this one owns, in the order they were added
-		internal IEnumerable<DBObject> Owned => Database.Objects.Where(o => o.OwnerId == ObjectId && !o.IsErased);
+		internal IEnumerable<DBObject> Owned => Database.Objects.Where(o => o.OwnerId == ObjectId && !o.IsErased).ToList();
 
 		public void Erase() => Erase(true);
 		public void Erase(bool erasing) => IsErased = erasing;
