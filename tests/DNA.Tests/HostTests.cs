@@ -35,7 +35,7 @@ namespace DNA.Tests
 		{
 			// The host starts with its document
 			Assert.NotNull(Tools.Document);
-			Assert.Equal("(command \"_.REGEN\")\n", CommandLine(() => Tools.Queueexpr("(command \"_.REGEN\")")));
+			Assert.Equal("(princ \"queued\")\n", CommandLine(() => Tools.Queueexpr("(princ \"queued\")")));
 		}
 
 		[Fact]
