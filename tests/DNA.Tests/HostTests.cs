@@ -33,7 +33,7 @@ namespace DNA.Tests
 		[Fact]
 		public void QueuedExpressionArrivesIntact()
 		{
-			// The host starts with its document
+			// The host starts with its document; 16 characters leave no padding after the bytes, where a NUL could hide
 			Assert.NotNull(Tools.Document);
 			Assert.Equal("(princ \"queued\")\n", CommandLine(() => Tools.Queueexpr("(princ \"queued\")")));
 		}
