@@ -56,7 +56,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 	public enum DuplicateRecordCloning
 	{
 		Ignore = 1,
-		Replace = 2,
 	}
 
 	public enum OpenMode
@@ -68,10 +67,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 	// Hundredths of a millimetre
 	public enum LineWeight
 	{
-		ByLayer = -1,
-		LineWeight000 = 0,
 		LineWeight025 = 25,
-		LineWeight100 = 100,
 		LineWeight211 = 211,
 	}
 
@@ -122,6 +118,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 			Host.Start();
 		}
 
+		// The stand-in reads no drawing files: every database starts as a new drawing
 		public Database(bool buildDefaultDrawing, bool noDocument)
 		{
 			BlockTableId = Add(new BlockTable(), ObjectId.Null);
@@ -133,8 +130,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 			UcsTableId = Add(new SymbolTable(), ObjectId.Null);
 			ViewTableId = Add(new SymbolTable(), ObjectId.Null);
 			ViewportTableId = Add(new SymbolTable(), ObjectId.Null);
-			if (!buildDefaultDrawing)
-				return;
 			Table(BlockTableId).Add(new BlockTableRecord { Name = BlockTableRecord.ModelSpace });
 			Table(BlockTableId).Add(new BlockTableRecord { Name = BlockTableRecord.PaperSpace });
 			Table(LayerTableId).Add(new LayerTableRecord { Name = "0" });

@@ -30,7 +30,7 @@ namespace Autodesk.AutoCAD.Runtime
 		[DllImport("acad", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void acadRegister(Command cmd, Expression queueExpr, Translate trans, EntityWalk next, EntityWalk last, SaveAs save);
 
-		// Held here so that the collector keeps them while the native side calls them
+		// The callbacks are held in these fields, so that the collector keeps them while the native side calls them
 
 		// The command and its arguments reach the command line
 		private static readonly Command command = resbuf =>
