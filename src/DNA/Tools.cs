@@ -335,7 +335,7 @@ namespace DNA
 					if (attDef != null)
 					{
 						attRef.SetAttributeFromBlock(attDef, br.BlockTransform);
-						attRef.Position = attDef.Position + br.Position.GetAsVector();
+						attRef.Position = attDef.Position.TransformBy(br.BlockTransform);
 						if (attNameValues.ContainsKey((attDef.Tag.ToUpper())))
 						{
 							attRef.TextString = attNameValues[attDef.Tag.ToUpper()].ToString();
@@ -603,33 +603,38 @@ namespace DNA
 		
 		public static ObjectIdCollection Offset(this ObjectId id, double distance)
 		{
-			Curve curveOffset = GetEntity(id) as Curve;
-			// Reverse the distance of a polyline offset to correct for the
-			// counter-clockwise-only limitation of the current implementation
-			if (curveOffset.GetType().Name == "Polyline")
+			// The curve stays open in this transaction until its offsets are added
+			using (Transaction curveTrans = TransactionManager.StartTransaction())
 			{
-				distance = -distance;
-			}
-			DBObjectCollection curCol = curveOffset.GetOffsetCurves(distance);
-
-			// Adding offsets to the current space
-			Database db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
-			TransactionManager transMgr = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.TransactionManager;
-			ObjectIdCollection ids = new ObjectIdCollection();
-			using (Transaction trans = transMgr.StartTransaction())
-			{
-				BlockTable bt = (BlockTable)transMgr.GetObject(db.BlockTableId, OpenMode.ForRead, false);
-				BlockTableRecord btr = (BlockTableRecord)transMgr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite, false);
-				foreach (DBObject o in curCol)
+				Curve curveOffset = GetEntity(id) as Curve;
+				// Reverse the distance of a polyline offset to correct for the
+				// counter-clockwise-only limitation of the current implementation
+				if (curveOffset.GetType().Name == "Polyline")
 				{
-					// Add to the drawing
-					Entity ent = (Entity)o;
-					ids.Add(btr.AppendEntity(ent));
-					transMgr.AddNewlyCreatedDBObject(ent, true);
+					distance = -distance;
 				}
-				trans.Commit();
+				DBObjectCollection curCol = curveOffset.GetOffsetCurves(distance);
+
+				// Adding offsets to the current space
+				Database db = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Database;
+				TransactionManager transMgr = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.TransactionManager;
+				ObjectIdCollection ids = new ObjectIdCollection();
+				using (Transaction trans = transMgr.StartTransaction())
+				{
+					BlockTable bt = (BlockTable)transMgr.GetObject(db.BlockTableId, OpenMode.ForRead, false);
+					BlockTableRecord btr = (BlockTableRecord)transMgr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite, false);
+					foreach (DBObject o in curCol)
+					{
+						// Add to the drawing
+						Entity ent = (Entity)o;
+						ids.Add(btr.AppendEntity(ent));
+						transMgr.AddNewlyCreatedDBObject(ent, true);
+					}
+					trans.Commit();
+				}
+				curveTrans.Commit();
+				return ids;
 			}
-			return ids;
 		}
 		
 		// Array a entity rectangular
@@ -1058,9 +1063,13 @@ namespace DNA
 
 		public static Point3d GetIntersectPoint(ObjectId firstLineId, ObjectId secondLineId)
 		{
-			Line firstLine = GetEntity(firstLineId) as Line;
-			Line secondLine = GetEntity(secondLineId) as Line;
-			return GetIntersectPoint(firstLine,secondLine);
+			// The lines stay open in this transaction while they are read
+			using (Transaction trans = TransactionManager.StartTransaction())
+			{
+				Line firstLine = GetEntity(firstLineId) as Line;
+				Line secondLine = GetEntity(secondLineId) as Line;
+				return GetIntersectPoint(firstLine,secondLine);
+			}
 		}
 
 		public static Point3d GetIntersectPoint(Point3d from1,Point3d to1,Point3d from2,Point3d to2)

@@ -41,6 +41,10 @@ namespace DNA.Tests
 			Assert.Equal("Pump", Tools.GetAttributeValueInBlock(named, "name"));
 			ObjectId attId = ((BlockReference)Tools.GetEntity(named)).AttributeCollection.Cast<ObjectId>().Single();
 			Assert.Equal(P(11, 22), ((AttributeReference)Tools.GetEntity(attId)).Position);
+			// Scaled twice and turned a quarter: the attribute's place turns and scales with the block
+			ObjectId turned = Tools.InsertBlockReference("0", "TAGGED", P(10, 20), new Scale3d(2, 2, 2), Math.PI / 2);
+			attId = ((BlockReference)Tools.GetEntity(turned)).AttributeCollection.Cast<ObjectId>().Single();
+			Assert.Equal(P(6, 22), ((AttributeReference)Tools.GetEntity(attId)).Position);
 
 			ObjectId plain = Tools.InsertBlockReference("0", "TAGGED", P(0, 0), new Scale3d(1, 1, 1), 0);
 			Assert.Equal("none", Tools.GetAttributeValueInBlock(plain, "NAME"));
