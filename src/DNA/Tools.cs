@@ -485,13 +485,13 @@ namespace DNA
 			//Define the ray of rotation
 			Vector3d rotationAxis = new Vector3d(0.0, 0.0, 1.0);
 			//Compute the rotation matrix
-			Matrix3d ratationMat = Matrix3d.Rotation(rotationAngle * Math.PI / 180.0, rotationAxis, basePoint);
+			Matrix3d rotationMat = Matrix3d.Rotation(rotationAngle * Math.PI / 180.0, rotationAxis, basePoint);
 
 			TransactionManager transMngr = TransactionManager;
 			using (Transaction trans = transMngr.StartTransaction())
 			{
 				Entity ent = transMngr.GetObject(id, OpenMode.ForWrite, true) as Entity;
-				ent.TransformBy(ratationMat);
+				ent.TransformBy(rotationMat);
 				trans.Commit();
 			}
 		}
@@ -569,16 +569,16 @@ namespace DNA
 		// Copy by a object's object id
 		public static ObjectId Copy(this ObjectId idCopy)
 		{
-			ObjectId idMirr;
+			ObjectId idClone;
 			TransactionManager transMngr = TransactionManager;
 			using (Transaction trans = transMngr.StartTransaction())
 			{
 				Entity entCopy = transMngr.GetObject(idCopy, OpenMode.ForRead, true) as Entity;
-				Entity entMirr = entCopy.Clone() as Entity;
-				idMirr = entMirr.AddToCurrentSpace();
+				Entity entClone = entCopy.Clone() as Entity;
+				idClone = entClone.AddToCurrentSpace();
 				trans.Commit();
 			}
-			return idMirr;
+			return idClone;
 		}
 		
 		public static ObjectId Copy(this Entity ent)
@@ -1592,7 +1592,7 @@ namespace DNA
 		}
 		#endregion
 		/////////////////////////////////////////////////////////////////
-		#region Regularity modifications
+		#region Redraw mode and layer display tools
 		
 		public enum RedrawMode
 		{
