@@ -119,7 +119,7 @@ namespace DNA
 			Type valType = val.GetType();
 			if ( !resTypes.ContainsKey(valType) )
 				throw new InvalidOperationException("Unsupported type in Command() method");
-			return new TypedValue((int)(short)resTypes[valType], val);
+			return new TypedValue((short)resTypes[valType], val);
 		}
 		
 		#endregion
@@ -271,18 +271,15 @@ namespace DNA
 		public static void UpdateAttributesInBlock(ObjectId blockRefId, Hashtable attNameValues)
 		{
 			Autodesk.AutoCAD.ApplicationServices.Document doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
-			Database db = doc.Database;
-			Editor ed = doc.Editor;
 			using (Transaction trans = doc.TransactionManager.StartTransaction())
 			{
 				BlockReference br = trans.GetObject(blockRefId, OpenMode.ForRead) as BlockReference;
 				if(br != null){
-					BlockTableRecord btr = trans.GetObject(br.BlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
 					foreach (ObjectId id in br.AttributeCollection)
 					{
 						DBObject obj = trans.GetObject(id, OpenMode.ForRead);
 						AttributeReference attRef = obj as AttributeReference;
-						if (attRef != null&&attNameValues.ContainsKey((attRef.Tag.ToUpper())))
+						if (attRef != null&&attNameValues.ContainsKey(attRef.Tag.ToUpper()))
 						{
 							attRef.UpgradeOpen();
 							attRef.TextString = attNameValues[attRef.Tag.ToUpper()].ToString();
@@ -336,7 +333,7 @@ namespace DNA
 					{
 						attRef.SetAttributeFromBlock(attDef, br.BlockTransform);
 						attRef.Position = attDef.Position.TransformBy(br.BlockTransform);
-						if (attNameValues.ContainsKey((attDef.Tag.ToUpper())))
+						if (attNameValues.ContainsKey(attDef.Tag.ToUpper()))
 						{
 							attRef.TextString = attNameValues[attDef.Tag.ToUpper()].ToString();
 						}
@@ -362,15 +359,12 @@ namespace DNA
 		public static string GetAttributeValueInBlock(ObjectId blockRefId, string attName)
 		{
 			Autodesk.AutoCAD.ApplicationServices.Document doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
-			Database db = doc.Database;
-			Editor ed = doc.Editor;
 			string attValue = null;
 			using (Transaction trans = doc.TransactionManager.StartTransaction())
 			{
 				BlockReference br = trans.GetObject(blockRefId, OpenMode.ForRead) as BlockReference;
 				if (br != null)
 				{
-					BlockTableRecord btr = trans.GetObject(br.BlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
 					foreach (ObjectId id in br.AttributeCollection)
 					{
 						DBObject obj = trans.GetObject(id, OpenMode.ForRead);
@@ -1002,25 +996,22 @@ namespace DNA
 
 		public static Point3d GetPoint(this Point3d pointStart, double x,double y)
 		{
-			Point3d point = new Point3d(pointStart.X + x, pointStart.Y + y, 0);
-			return point;
+			return new Point3d(pointStart.X + x, pointStart.Y + y, 0);
 		}
 
 		// Get a point by id base point, angle from X axis and distance from base point
 		public static Point3d GetPolarPoint(this Point3d ptBase, double angle, double distance)
 		{
-			Point3d point = new Point3d(
+			return new Point3d(
 					ptBase.X + distance * Math.Cos(angle),
 					ptBase.Y + distance * Math.Sin(angle),
 					0);
-			return point;
 		}
 
 		// Get a point at the center of two points 
 		public static Point3d GetMidPoint(Point3d pt1, Point3d pt2)
 		{
-			Point3d point = new Point3d((pt1.X + pt2.X) / 2, (pt1.Y + pt2.Y) / 2, 0);
-			return point;
+			return new Point3d((pt1.X + pt2.X) / 2, (pt1.Y + pt2.Y) / 2, 0);
 		}
 
 		// Get a line's angle from horizontal axis
@@ -1038,8 +1029,7 @@ namespace DNA
 
 			// Measure angle from X axis on the reference plane
 			Vector3d vectorLine = point2 - point1;
-			double angleFromX = vectorLine.AngleOnPlane(XYPlane);
-			return angleFromX;
+			return vectorLine.AngleOnPlane(XYPlane);
 		}
 
 		// Get arc's center point and radius using thress points on the arc
@@ -1261,8 +1251,7 @@ namespace DNA
 			//Get current UCS matrix
 			Matrix3d ucsToWcsMatrix = db.GetUcsMatrix();
 			//Coordinate origin effect
-			Point3d ucsToWcsEffectPoint;
-			ucsToWcsEffectPoint = ucsToWcsMatrix.CoordinateSystem3d.Origin;
+			Point3d ucsToWcsEffectPoint = ucsToWcsMatrix.CoordinateSystem3d.Origin;
 			ucsToWcsEffectPoint += wcsBasePt.GetAsVector();
 			// Align coordinate system after moving origin
 			ucsToWcsMatrix = Matrix3d.AlignCoordinateSystem(
@@ -1304,14 +1293,12 @@ namespace DNA
 
 			// Recontruct the transformation matrix using the origin and computed vectors 
 			// via AlignCoordinateSystem() function
-			Matrix3d ecsToWcsMatrix = Matrix3d.AlignCoordinateSystem(
+			return Matrix3d.AlignCoordinateSystem(
 								Point3d.Origin,
 								Vector3d.XAxis,
 								Vector3d.YAxis,
 								Vector3d.ZAxis,
 								origin, xAxis, yAxis, zAxis);
-
-			return ecsToWcsMatrix;
 		}
 
 		// Transform the UserCoordinateSystem matrix into a matrix representing the WCS
@@ -1418,8 +1405,7 @@ namespace DNA
 		public static ObjectId GetSymbolTableRecId(Type classType, string symName, Database db)
 		{
 			ObjectId tabId = GetSymbolTableId(classType, db);
-			ObjectId symId;
-			symId = new ObjectId();
+			ObjectId symId = new ObjectId();
 			TransactionManager transMngr = db.TransactionManager;
 			using (Transaction trans = transMngr.StartTransaction())
 			{
