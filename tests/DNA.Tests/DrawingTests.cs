@@ -11,7 +11,7 @@ using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace DNA.Tests
 {
-	// The jobs that run through the drawing database and the active document (numbers as in DESIGN)
+	// Calls that run through the drawing database and the active document
 	public class DrawingTests
 	{
 		private static Database Db => Tools.Database;

@@ -6,7 +6,7 @@ using static DNA.Tests.Helpers;
 
 namespace DNA.Tests
 {
-	// Job 17's pure measures and job 22's ECS matrices, with values worked out by hand
+	// Pure measures and ECS matrices, with values worked out by hand
 	public class GeometryTests
 	{
 		[Fact]

@@ -10,7 +10,7 @@ using CoordinateSystem = DNA.Tools.CoordinateSystem;
 
 namespace DNA.Tests
 {
-	// The jobs that call the host's binaries, through the native stand-in (numbers as in DESIGN)
+	// Calls that reach the host's binaries, through the native stand-in
 	public class HostTests
 	{
 		private static Database Db => Tools.Database;
