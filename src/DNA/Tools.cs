@@ -477,7 +477,7 @@ namespace DNA
 		public static void Rotate(this ObjectId id, Point3d basePoint, double rotationAngle)
 		{
 			//Define the ray of rotation
-			Vector3d rotationAxis = new Vector3d(0.0, 0.0, 1.0);
+			Vector3d rotationAxis = Vector3d.ZAxis;
 			//Compute the rotation matrix
 			Matrix3d rotationMat = Matrix3d.Rotation(rotationAngle * Math.PI / 180.0, rotationAxis, basePoint);
 
